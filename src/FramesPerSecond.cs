@@ -9,19 +9,24 @@ public class FramesPerSecond : MonoBehaviour {
     float frames; // Frames drawn over the interval
     float timeleft; // Left time for current interval
     float updateInterval = 0.5f; // Set interval
+    float lastRealtime; // Real time of the last frame
 
     void Start()
     {
         textMesh = GetComponent<tk2dTextMesh>();
         timeleft = updateInterval;
+        lastRealtime = Time.realtimeSinceStartup;
     }
 
     void Update()
     {
-        timeleft -= Time.deltaTime;
+        // Real time goes on while the game is paused, when Time.deltaTime is 0.
+        float realDelta = Time.realtimeSinceStartup - lastRealtime;
+        lastRealtime = Time.realtimeSinceStartup;
+        timeleft -= realDelta;
         // Frame rates are averaged rather than frames counted over time; they are multiplied by
         // timeScale, so a paused game shows 0.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.timeScale / realDelta;
         ++frames;
 
         if (timeleft <= 0.0)

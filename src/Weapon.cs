@@ -445,48 +445,12 @@ public class Weapon : MonoBehaviour
 		else return true;
 	}
 	
-	//-------------------------------------------------------------------------
-	//GetAngel() - получить угол
-	//-------------------------------------------------------------------------
-	public float absf(float a)
-	{
-		if (a < 0)
-			return -a;
-		else
-			return a;
-	}
-	
 	/// <summary>
-	/// Returns the angle of the reversed vector, shifted back by a quarter turn, in radians within
-	/// (-PI, PI). For example, (1, 0) becomes (-1, 0), which gives PI, so the result is PI/2 and
-	/// the sprite rotation is 90 + 180 = 270 degrees.
+	/// The angle of the reversed vector, shifted back by a quarter turn, as gameEngine.GetAngel
+	/// works it out.
 	/// </summary>
 	public float GetAngel(float ax, float ay)
 	{
-		float angel;
-		
-		ax = -ax;
-		ay = -ay;
-		
-		// Near-vertical vectors skip the division so ay/ax cannot blow up.
-		if (absf(ax) > EPSILON)
-		{
-			angel = ay / ax;
-			angel = Mathf.Atan(angel);
-			
-			if (ax < 0)
-				angel = angel + M_PI;
-		}
-		else
-		{
-			if (ay > 0)
-				angel = M_PI_2;
-			else
-				angel = -M_PI_2;
-		}
-		
-		angel = angel - M_PI_2;
-		
-		return angel;
+		return gEngine.GetAngel(ax, ay);
 	}
 }
