@@ -295,10 +295,13 @@ public static class Scenes
         Button("ButtonRestartLevel", "button", 0, 0, 0, settings.transform, engine, "ButtonClick_RestartLevel");
         Button("ButtonResumeGame", "button", 0, 0, 0, settings.transform, engine, "ButtonClick_ResumeGame");
 
-        // The scene's towers: a machine gun and a rocket launcher, a howitzer from level 5 on.
-        Tower(engine, "Tower1", 30, 26, 101, "tower_gun", "bullet", 24, 0, 40, 1, 320, 5);
-        Tower(engine, "Tower2", 34, 22, 102, "tower_rocket", "rocket", 16, 40, 120, 60, 400, 25);
-        if (level >= 5) Tower(engine, "Tower3", 28, 20, 106, "tower_howitzer", "shell", 14, 80, 200, 100, 500, 50);
+        // The scene's towers: machine guns and rocket launchers where the lanes meet, a howitzer
+        // from level 5 on.
+        Tower(engine, "Tower1", 30, 26, 101, "tower_gun", "bullet", 24, 0, 200, 1, 320, 4);
+        Tower(engine, "Tower2", 34, 22, 102, "tower_rocket", "rocket", 16, 60, 600, 100, 400, 15);
+        Tower(engine, "Tower3", 24, 27, 101, "tower_gun", "bullet", 24, 0, 200, 1, 320, 4);
+        Tower(engine, "Tower4", 40, 23, 102, "tower_rocket", "rocket", 16, 60, 600, 100, 400, 15);
+        if (level >= 5) Tower(engine, "Tower5", 28, 20, 106, "tower_howitzer", "shell", 14, 80, 800, 100, 500, 40);
 
         for (int r = 0; r < routes; r++)
         {
