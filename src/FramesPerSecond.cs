@@ -15,7 +15,6 @@ public class FramesPerSecond : MonoBehaviour {
     {
         textMesh = GetComponent<tk2dTextMesh>();
         timeleft = updateInterval;
-        lastRealtime = Time.realtimeSinceStartup;
     }
 
     void Update()

@@ -40,6 +40,11 @@ public abstract class GameTest : IDisposable
     protected static bool Printed(string text) => Host.log.Any(l => l.Contains(text));
     protected static void Click(string name) => Commands.Click(name);
 
+    protected static void StopTowers()
+    {
+        foreach (GameObject t in GameObject.FindGameObjectsWithTag("Tower")) t.GetComponent<Tower>().isEnable = false;
+    }
+
     protected static void Near(Vector3 expected, Vector3 actual, int precision = 3)
     {
         Assert.Equal(expected.x, actual.x, precision);

@@ -10,11 +10,6 @@ public class GameTests : GameTest
     static LevelData Level => Get<LevelData>("Engine");
     static Transform CameraTransform => Find("Main Camera").transform;
 
-    static void StopTowers()
-    {
-        foreach (GameObject t in GameObject.FindGameObjectsWithTag("Tower")) t.GetComponent<Tower>().isEnable = false;
-    }
-
     [Fact]
     public void EveryLevelBuildsItsRosterSmoothedLanesAndWaveTables()
     {

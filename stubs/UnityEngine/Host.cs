@@ -36,6 +36,11 @@ namespace UnityEngine
         // Forgets every object, the time and the input (the tests start each run from here).
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             destroyQueue.Clear();
             log.Clear();
