@@ -57,7 +57,7 @@ namespace UnityEngine
         // A prefab: an object kept out of the scene, only copied by Instantiate.
         public static GameObject Prefab(GameObject go)
         {
-            foreach (Transform t in go.GetComponentsInChildren<Transform>())
+            foreach (Transform t in go.GetAllTransforms())
             {
                 t.gameObject.prefab = true;
                 objects.Remove(t.gameObject);
