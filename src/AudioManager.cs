@@ -26,8 +26,8 @@ public class AudioManager : MonoBehaviour
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play ();
-		// Removed after one clip length, so the returned source is usable only until then.
-		Destroy (go, clip.length);
+		// Removed once the clip has played at its pitch, so the returned source is usable only until then.
+		Destroy (go, clip.length / Mathf.Abs(pitch));
 		return source;
 	}
 	
@@ -55,7 +55,7 @@ public class AudioManager : MonoBehaviour
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play();
-		Destroy (go, clip.length);
+		Destroy (go, clip.length / Mathf.Abs(pitch));
 		return source;		
 	}
 }

@@ -64,7 +64,8 @@ public class DataManager : MonoBehaviour {
 		if (!Application.isEditor) {
 			PathFileData = Application.persistentDataPath + PathFileData;
 		}
-		if (!File.Exists(PathFileData)) {
+		// A file that cannot be read (empty, cut short or of another type) is written anew with the defaults.
+		if (!File.Exists(PathFileData) || !LoadGameData()) {
 			//create file
 			FileStream fs = null;
 			// An empty file is created first because SaveGameData opens with FileMode.Open, which
@@ -125,9 +126,6 @@ public class DataManager : MonoBehaviour {
 			//save new
 			SaveGameData();
 		}
-		else {
-			LoadGameData();
-		}
 		// Fixed step of 0.04 s, which is 25 physics updates per second.
 		Time.fixedDeltaTime = 0.04f;
 		if(gameData == null){
@@ -179,7 +177,7 @@ public class DataManager : MonoBehaviour {
 			}
 			catch (SerializationException) 
 			{
-				throw;
+				return false;
 			}
 			finally
 			{

@@ -59,9 +59,8 @@ public class DrawRadius : MonoBehaviour {
         {
             alpha = i / SpinItr;
             alpha_m = alpha_m - ((2 * Mathf.PI) / fullSpin);
-            // Color takes components in the 0..1 range, so these values are not the intended
-            // shades.
-            GL.Color(new Color(colR, colG, colB, 100));
+            // The shades are given in 0..255; Color takes 0..1.
+            GL.Color(new Color(colR / 255f, colG / 255f, colB / 255f, 100 / 255f));
 
             x2 = x1 + r * Mathf.Cos(alpha_m);
             y2 = y1 + r * Mathf.Sin(alpha_m);

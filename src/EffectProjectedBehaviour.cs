@@ -152,7 +152,7 @@ public class EffectProjectedBehaviour : EffectBase
 
 					_effectInfos[i]._emitter.Emit(GetPositionOffset(i),
 						transform.forward * GetEmitterVelocityMod() +
-						((_useWave[i] ? transform.right * _effectWave._waveValue : Vector3.zero)),
+						((i < _useWave.Length && _useWave[i] ? transform.right * _effectWave._waveValue : Vector3.zero)),
 						_effectInfos[i]._size, _effectInfos[i]._energy, _effectInfos[i]._color, 
 						Random.Range(0f, 360f), Random.Range(5f, 25f)); // Random rotation & random angular velocity
 				}

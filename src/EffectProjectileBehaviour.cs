@@ -55,8 +55,8 @@ public class EffectProjectileBehaviour : MonoBehaviour
 
 	public void StartEffect(Vector3 direction)
 	{
-		// The direction argument is not used; the launch aims along _effectDirection, which Init
-		// sets.
+		_effectDirection = direction;
+
 		StartCoroutine(ActionEffect());
 	}
 

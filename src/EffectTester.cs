@@ -108,10 +108,10 @@ public class EffectTester : MonoBehaviour
 			}
 		}
 		
-		// The target is the stored direction scaled by distance times the zoom factor, so zoom 0.5
-		// moves the camera to half the starting distance.
+		// The target lies from the tester along the stored direction, at the distance times the zoom
+		// factor, so zoom 0.5 moves the camera to half the starting distance.
 		Camera.mainCamera.transform.position = Vector3.Lerp(Camera.mainCamera.transform.position, 
-			_camDirection * (_camDistance * _effectZoomLevels[_index]), 0.25f * Time.deltaTime * _camChangeSpeed);
+			transform.position + _camDirection * (_camDistance * _effectZoomLevels[_index]), 0.25f * Time.deltaTime * _camChangeSpeed);
 		
 		Camera.mainCamera.transform.rotation = Quaternion.Lerp(Camera.mainCamera.transform.rotation, 
 			Quaternion.LookRotation(_effectLookAtObjects[_index].position - Camera.mainCamera.transform.position), 0.25f * Time.deltaTime * _camChangeSpeed);

@@ -38,8 +38,9 @@ public class FireWallDemo : MonoBehaviour
 
     void HandleMouseUpCallback(EventManager.EventID eventID)
     {
-        // The coroutine sees this on its next frame and exits its loop.
+        // The coroutine stops here, so a press right after starts the only one.
         _tracking = false;
+        StopAllCoroutines();
     }
 
     IEnumerator MonitorEffectInput()

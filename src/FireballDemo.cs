@@ -35,6 +35,8 @@ public class FireballDemo : MonoBehaviour
 
     void HandleMouseUpCallback(EventManager.EventID eventID)
     {
+        // A release with no press before it (the demo began mid-press) has nothing to stop.
+        if (_effectBehaviour == null) return;
         _effectBehaviour.StopEffect();
         _effectBehaviour = null;
     }

@@ -34,6 +34,8 @@ public class FlamethrowerDemo : MonoBehaviour
 
     void HandleMouseUpCallback(EventManager.EventID eventID)
     {
+        // A release with no press before it (the demo began mid-press) has nothing to stop.
+        if (_effectBehaviour == null) return;
         _effectBehaviour.StopEffect();
         _effectBehaviour = null;
     }

@@ -620,8 +620,7 @@ public class LevelData : MonoBehaviour
             {
                 int typeIndex = 0;
                 // Dropping ")" turns "2(1.5)" into "2(1.5", so the text after "(" parses as the
-                // per-type multiplier. float.Parse follows the current culture's decimal
-                // separator.
+                // per-type multiplier, written with a dot whatever the device's culture.
                 string wave = arrayWavesIn[w].WAVES[i].Replace(")", string.Empty);
                 string[] words = wave.Split(',');
                 foreach (string word in words)
@@ -630,7 +629,7 @@ public class LevelData : MonoBehaviour
                     if (bracket > 0)
                     {
                         UnitType[i, typeIndex] = int.Parse(word.Substring(0, bracket));
-                        UnitTypeCoeff[i, typeIndex] = float.Parse(word.Substring(bracket + 1));
+                        UnitTypeCoeff[i, typeIndex] = float.Parse(word.Substring(bracket + 1), System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {

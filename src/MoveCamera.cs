@@ -65,7 +65,7 @@ public class MoveCamera : MonoBehaviour {
 					dirX = dirY = 0;
 				}
 					myTransform.position = new Vector3(transform.position.x + dirX, 
-				                                   	transform.position.y + dirY , 0);
+				                                   	transform.position.y + dirY , transform.position.z);
 			}
 			mousePos = cameraPos;
 		}

@@ -129,10 +129,11 @@ public class SoundExplosion : MonoBehaviour {
 	
 	public void playSoundExplosion(int unitType){
 		switch (unitType){
-		// Types 1 and 2 return before Play, so no sound starts and Update never destroys this
-		// object.
+		// Types 1 and 2 play no sound, so nothing would start for Update to wait on; the object goes
+		// at the end of the frame.
 		case UNIT_TYPE_1:	// 1阶段士兵
 		case UNIT_TYPE_2:	// 2阶段士兵
+			Destroy(gameObject);
 			return;
 		case UNIT_TYPE_3:	// 1阶段坦克	
 		case TOWER_ROCKET_LAUNCHER:

@@ -87,7 +87,8 @@ public class SpriteAnimateEffect : MonoBehaviour {
 		
 		
 		if (isAnimate == false && duration == 0){	
-			sprite.color = new Color(r, g, b, a);
+			// The channels count 0..255 here; Color takes 0..1.
+			sprite.color = new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 		}
 	}
 }

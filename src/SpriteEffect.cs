@@ -59,14 +59,13 @@ public class SpriteEffect : MonoBehaviour {
 			if (duration != 0) {
 				delta = Time.time - timeStamp;
 				// Fade starts after duration seconds and removal comes at duration + durationFade.
-				// Alpha drops 0.01 per frame, so at 60 fps it reaches zero in about 100 frames
-				// whatever durationFade is.
+				// Alpha falls from 1 to 0 over durationFade seconds.
 				if (delta >= duration){
 					if (delta >= duration + durationFade){
 						timeStamp = 0f;
 						Destroy(gameObject);
 					}
-					alpha -= 0.01f;
+					alpha -= Time.deltaTime / durationFade;
 					sprite.color = new Color(1, 1, 1, alpha);
 				}
 			}

@@ -176,7 +176,7 @@ public class level8 : MonoBehaviour
         arrayWaves[3].WAVES[6] = "4(0.3), 2(0.05), 4(0.3), 2(0.05), 4(0.3)";
         arrayWaves[3].WAVES[7] = "4";
         arrayWaves[3].WAVES[8] = "5";
-        arrayWaves[3].WAVES[9] = "6(0.3), 2(0.05), 6(0.3), 6(0.05), 6(0.3)";
+        arrayWaves[3].WAVES[9] = "6(0.3), 2(0.05), 6(0.3), 2(0.05), 6(0.3)";
         arrayWaves[3].WAVES[10] = "7";
         arrayWaves[3].WAVES[11] = "8(0.3), 2(0.05), 8(0.3), 2(0.05), 8(0.3)";
         arrayWaves[3].WAVES[12] = "9";

@@ -12,7 +12,7 @@ public class ComponentTests : GameTest
         Host.Frames(40);
         Assert.Equal("60.00", TextOf("FPSLabel"));
         Assert.Contains(GUI.records, r => r.StartsWith("texture 192x192 at (x:384.0, y:448.0"));
-        Assert.Contains("GL quads 361, colour RGBA(160.00, 160.00, 190.00, 100.00)", GUI.records);
+        Assert.Contains("GL quads 361, colour RGBA(0.63, 0.63, 0.75, 0.39)", GUI.records);
         Assert.Equal(1025, UnityEngine.Debug.lines.Count);
         Assert.Equal(1.5f, Get<PanelAutoResize>("UpPanel").scalePr);
         Assert.Equal(6.5f, Find("FPS").transform.localPosition.x);
@@ -31,9 +31,11 @@ public class ComponentTests : GameTest
         Load("SplashScene");
         Assert.Equal(320f, Camera.main.orthographicSize);
         Load("MenuScene");
+        Find("CameraRig").transform.position = new Vector3(0, 0, -2);
         Commands.Drag(new Vector3(100, 300), new Vector3(300, 300), 20);
         Vector3 rig = Find("CameraRig").transform.position;
         Assert.True(rig.x > 0 && rig.x < 0.001f);
+        Assert.Equal(-2f, rig.z);
     }
 
     [Fact]
@@ -99,10 +101,10 @@ public class ComponentTests : GameTest
         Host.Frames(30);
         Assert.True(faded == null);
 
-        // Blood: three 60-frame ticks, then 255 frames of fading, gone on a tick.
+        // Blood: three 60-frame ticks, then 255 frames of fading (a counts 255 to 0), gone on a tick.
         Assert.Equal(255f, blood.a);
         Host.Frames(300);
-        Assert.True(blood.a < 255f && blood.GetComponent<tk2dSprite>().color.a == blood.a);
+        Assert.True(blood.a < 255f && blood.GetComponent<tk2dSprite>().color.a == blood.a / 255f);
         Assert.True(RunUntil(() => blood == null, 400));
     }
 
@@ -121,8 +123,14 @@ public class ComponentTests : GameTest
         Assert.Same(Find("Script1").transform, following.transform.parent);
         Assert.Equal(new Vector3(1, 2, 3), left.transform.position);
         Assert.True(following.isPlaying && Printed("sound: ping (Audio: ping)"));
+        // At half pitch the 0.5 s clip lasts a second.
+        AudioSource slow = audio.Play(new AudioClip("slow", 0.5f), Find("Script1").transform, 1f, 0.5f);
+        AudioSource slowLeft = audio.Play(new AudioClip("slow", 0.5f), Vector3.zero, 1f, 0.5f);
         Host.Frames(31);
         Assert.True(following == null && left == null);
+        Assert.True(slow != null && slowLeft != null);
+        Host.Frames(30);
+        Assert.True(slow == null && slowLeft == null);
     }
 
     [Fact]

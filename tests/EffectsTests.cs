@@ -31,9 +31,9 @@ public class EffectsTests : GameTest
         Assert.Equal(3, EmittersOf("FireWall(Clone)").Length);
         Assert.Contains("button \"Current LOD = High\"", GUI.records);
 
-        // Effect 2 is seen from 0.8 of the starting distance (22.83 along (0, 11, -20)).
+        // Effect 2 is seen from 0.8 of the starting distance (22.83 along (0, 11, -20) from the tester at (0, 1, 0)).
         Host.Frames(300);
-        Near(new Vector3(0, 11, -20).normalized * (22.825f * 0.8f), Find("Main Camera").transform.position, 2);
+        Near(new Vector3(0, 1, 0) + new Vector3(0, 11, -20).normalized * (22.825f * 0.8f), Find("Main Camera").transform.position, 2);
     }
 
     [Fact]
@@ -84,6 +84,11 @@ public class EffectsTests : GameTest
         Assert.True(RunUntil(() => Find("Projectile(Clone)") != null, 80));
         Assert.True(Input.GetMouseButton(0));
         Assert.Equal(30f, Get<Rigidbody>("Projectile(Clone)").velocity.magnitude, 3);
+
+        // A start toward a direction aims there.
+        EffectProjectileBehaviour fireball = Get<EffectProjectileBehaviour>("Fireball(Clone)");
+        fireball.StartEffect(Vector3.right);
+        Near(Vector3.right, fireball.transform.forward);
     }
 
     [Fact]

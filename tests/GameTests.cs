@@ -1,5 +1,6 @@
 // Jobs 13 to 17: the level data, the game scene's engine, its camera, route arrows and HUD.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -35,7 +36,17 @@ public class GameTests : GameTest
     [Fact]
     public void LanesRunThroughTheirControlPointsAndWaveCountsFollowTheRules()
     {
-        Load("GameScene Level 1");
+        // The wave strings' multipliers are read with a dot on a device that writes a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Load("GameScene Level 1");
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Vector2[] lane = Level.PathMap[1, 0].PointsPath;
         int[] points = Get<level1>("Engine").iPoints1Path1;
         for (int i = 0; i < 5; i++)

@@ -50,15 +50,24 @@ public class LevelSelectTests : GameTest
     }
 
     [Fact]
-    public void ASaveNamingAnotherTypeIsRefused()
+    public void AnEmptyOrCutShortSaveOrOneNamingAnotherTypeIsRefusedAndWrittenAnewWithTheDefaults()
     {
-        using (FileStream file = new FileStream(SaveFile, FileMode.Create))
-        {
-            new BinaryFormatter().Serialize(file, new NotGameData());
-        }
         Load("MenuScene");
-        Assert.True(Printed("SerializationException"));
-        Assert.Null(Data.gameData);
+        byte[] saved = File.ReadAllBytes(SaveFile);
+        MemoryStream other = new MemoryStream();
+        new BinaryFormatter().Serialize(other, new NotGameData());
+        foreach (byte[] bad in new[] { new byte[0], saved[..40], other.ToArray() })
+        {
+            Host.Reset();
+            File.WriteAllBytes(SaveFile, bad);
+            Load("MenuScene");
+            Assert.Equal(new[] { 1, 0, 0 }, Data.levelState[0..3]);
+            Data.currentlevel = 2;
+            Data.SaveGameData();
+            Host.Reset();
+            Load("MenuScene");
+            Assert.Equal(2, Data.currentlevel);
+        }
     }
 
     [Fact]

@@ -151,10 +151,10 @@ public class WeaponTests : GameTest
         Host.Frame();
         Assert.True(sounds[3] == null);
 
-        // A played clip (1.5 s) keeps its object until it ends; a soldier's never plays.
+        // A played clip (1.5 s) keeps its object until it ends; a soldier's plays none and is gone.
+        Assert.True(sounds[0] == null);
         Assert.True(sounds[1] != null);
         Host.Frames(95);
         Assert.True(sounds[1] == null && sounds[2] == null);
-        Assert.True(sounds[0] != null);
     }
 }

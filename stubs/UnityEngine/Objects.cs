@@ -243,6 +243,8 @@ namespace UnityEngine
             if (Host.Step(this, c)) coroutines.Add(c);
             return c;
         }
+
+        public void StopAllCoroutines() => coroutines.Clear();
     }
 
     public class Transform : Component
