@@ -53,7 +53,7 @@ public class DragObjectZoom : MonoBehaviour {
 		    zoomCenterFirst =  new Vector2(Input.mousePosition.x,Input.mousePosition.y);
 		    // The world point under the cursor is taken before the size changes, so it can be kept
 		    // under the cursor afterwards.
-		    zoomCenterFirst = (Vector2)Camera.main.ScreenToWorldPoint(zoomCenterFirst);
+		    zoomCenterFirst = Camera.main.ScreenToWorldPoint(zoomCenterFirst);
             if (cameraSizeNew > 24f){
                 cameraSizeNew = 24f;
             }

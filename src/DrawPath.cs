@@ -30,7 +30,7 @@ public class DrawPath: MonoBehaviour {
             splineMatrix[i] = new float[4];  
         }  
 		float t = 0;  
-		float stepSize = 1.0f/(float)segments;  
+		float stepSize = 1.0f/segments;  
 		// Catmull-Rom weights for t = 0, 1/segments, and so on; each row of weights sums to 1.
 		for (int i = 0; i < segments; ++i)   
 		{  

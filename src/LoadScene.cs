@@ -16,7 +16,7 @@ public class LoadScene : MonoBehaviour
     void Awake()
     {
         // Stops the device from dimming or locking while the level loads.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         iPhoneSettings.screenCanDarken = false;
     }
 
@@ -31,7 +31,7 @@ public class LoadScene : MonoBehaviour
 
         if (dataManagerObject == null)
         {
-            dataManagerObject = Instantiate((GameObject)DataManagerPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            dataManagerObject = Instantiate(DataManagerPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         }
         if (dataManagerObject != null)
         {            

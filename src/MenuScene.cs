@@ -45,7 +45,7 @@ public class MenuScene : MonoBehaviour
     {
         myTransform = transform;
 
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         // The ring and the slides move a fixed amount per frame, so their real speed depends on
         // this frame cap.
         Application.targetFrameRate = 60;
@@ -70,7 +70,7 @@ public class MenuScene : MonoBehaviour
 
         if (dataManagerObject == null)
         {
-            dataManagerObject = Instantiate((GameObject)DataManagerPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            dataManagerObject = Instantiate(DataManagerPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         }
         if (dataManagerObject != null)
         {            

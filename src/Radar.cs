@@ -71,7 +71,7 @@ public class Radar : MonoBehaviour {
 		int iScreenWidth = Screen.width;
 		// Side in pixels is a fraction of screen width, e.g. 960 * 0.2 = 192. Height equals width,
 		// so the texture loops use width for both.
-		_radarWidth = (int)((float)iScreenWidth * radarSize);
+		_radarWidth = (int)(iScreenWidth * radarSize);
 		_radarHeight = _radarWidth;
 		setRadarLocation ();
 		
@@ -106,7 +106,7 @@ public class Radar : MonoBehaviour {
 	/// </summary>
 	void OnGUI () {
 		if (radarType != RadarTypes.Transparent) {
-			Rect locationRadar = new Rect ((_radarCenter.x - _radarWidth/2), (_radarCenter.y - _radarHeight/2), (float)_radarWidth, (float)_radarHeight);
+			Rect locationRadar = new Rect ((_radarCenter.x - _radarWidth/2), (_radarCenter.y - _radarHeight/2), _radarWidth, _radarHeight);
 			GUI.DrawTexture (locationRadar, radarTexture);
 		}
 		
@@ -226,23 +226,23 @@ public class Radar : MonoBehaviour {
 	/// </summary>
 	void setRadarLocation () {
 		if (radarLocation == RadarLocations.TopLeft) {
-			_radarCenter = new Vector2 ((float)(_radarWidth / 2), (float)(_radarHeight / 2));
+			_radarCenter = new Vector2 (_radarWidth / 2, _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.TopCenter) {
-			_radarCenter = new Vector2 ((float)(Screen.width / 2), (float)(_radarHeight / 2));
+			_radarCenter = new Vector2 (Screen.width / 2, _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.TopRight) {
-			_radarCenter = new Vector2 ((float)(Screen.width - _radarWidth / 2), (float)(_radarHeight / 2));
+			_radarCenter = new Vector2 (Screen.width - _radarWidth / 2, _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.Left) {
-			_radarCenter = new Vector2 ((float)(_radarWidth / 2), (float)(Screen.height / 2));
+			_radarCenter = new Vector2 (_radarWidth / 2, Screen.height / 2);
 		} else if (radarLocation == RadarLocations.Center) {
-			_radarCenter = new Vector2 ((float)(Screen.width / 2), (float)(Screen.height / 2));
+			_radarCenter = new Vector2 (Screen.width / 2, Screen.height / 2);
 		} else if (radarLocation == RadarLocations.Right) {
-			_radarCenter = new Vector2 ((float)(Screen.width - _radarWidth / 2), (float)(Screen.height / 2));
+			_radarCenter = new Vector2 (Screen.width - _radarWidth / 2, Screen.height / 2);
 		} else if (radarLocation == RadarLocations.BottomLeft) {
-			_radarCenter = new Vector2 ((float)(_radarWidth / 2), (float)(Screen.height - _radarHeight / 2));
+			_radarCenter = new Vector2 (_radarWidth / 2, Screen.height - _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.BottomCenter) {
-			_radarCenter = new Vector2 ((float)(Screen.width / 2), (float)(Screen.height - _radarHeight / 2));
+			_radarCenter = new Vector2 (Screen.width / 2, Screen.height - _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.BottomRight) {
-			_radarCenter = new Vector2 ((float)(Screen.width - _radarWidth / 2), (float)(Screen.height - _radarHeight / 2));
+			_radarCenter = new Vector2 (Screen.width - _radarWidth / 2, Screen.height - _radarHeight / 2);
 		} else if (radarLocation == RadarLocations.Custom) {
 			_radarCenter = radarLocationCustom;
 		}

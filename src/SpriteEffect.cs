@@ -39,7 +39,7 @@ public class SpriteEffect : MonoBehaviour {
 		}
 		
 		if (isRandomAngle){
-			transform.eulerAngles = new Vector3(0, 0, (int)Random.Range(0, 360));
+			transform.eulerAngles = new Vector3(0, 0, Random.Range(0, 360));
 		}
 		
 		// The callback is set before Play so the end of the clip destroys the object.

@@ -364,7 +364,7 @@ public class Weapon : MonoBehaviour
 		// With 180 and 230 this gives a scale of 1.80 to 2.29.
 		int scale			  	= UnityEngine.Random.Range(iScaleMin, iScaleMax);
 		float scaleSnow			= (float)scale/100;
-		sprite.transform.localScale = new Vector3((float)scaleSnow, (float)scaleSnow, 1f);
+		sprite.transform.localScale = new Vector3(scaleSnow, scaleSnow, 1f);
 		float rotationSprite	= UnityEngine.Random.Range(0, 360);
 		myTransform.eulerAngles = new Vector3(0, 0, rotationSprite);
 		timeStampSprite			= Time.time;
@@ -379,8 +379,8 @@ public class Weapon : MonoBehaviour
 			Vector2 aPoint 			= targetPosition - centerPosition;	 	
 	 		aPoint.Normalize(); 
 			
-			flameThrowerPosition 	= (Vector3)(aPoint*(30f/scalePoints));
-			smokeThrowerPosition 	= (Vector3)(aPoint*(50f/scalePoints));
+			flameThrowerPosition 	= aPoint*(30f/scalePoints);
+			smokeThrowerPosition 	= aPoint*(50f/scalePoints);
 		}
 	}
 	 
