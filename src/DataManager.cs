@@ -67,10 +67,9 @@ public class DataManager : MonoBehaviour {
 		// A file that cannot be read (empty, cut short or of another type) is written anew with the defaults.
 		if (!File.Exists(PathFileData) || !LoadGameData()) {
 			//create file
-			FileStream fs = null;
 			// An empty file is created first because SaveGameData opens with FileMode.Open, which
 			// requires the file to exist.
-			fs = new FileStream(PathFileData, FileMode.Create);
+			FileStream fs = new FileStream(PathFileData, FileMode.Create);
 			if (fs != null) {
 				fs.Close();
 			}

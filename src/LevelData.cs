@@ -415,44 +415,34 @@ public class LevelData : MonoBehaviour
         switch (i)
         {
             case 1:
-                level1 l1 = base.gameObject.GetComponent<level1>();
-                l1.InitLevelData(this);
+                levScript.InitLevelData(this);
                 break;
             case 2:
-                level2 l2 = base.gameObject.GetComponent<level2>();
-                l2.InitLevelData(this);
+                levScript2.InitLevelData(this);
                 break;
             case 3:
-                level3 l3 = base.gameObject.GetComponent<level3>();
-                l3.InitLevelData(this);
+                levScript3.InitLevelData(this);
                 break;
             case 4:
-                level4 l4 = base.gameObject.GetComponent<level4>();
-                l4.InitLevelData(this);
+                levScript4.InitLevelData(this);
                 break;
             case 5:
-                level5 l5 = base.gameObject.GetComponent<level5>();
-                l5.InitLevelData(this);
+                levScript5.InitLevelData(this);
                 break;
             case 6:
-                level6 l6 = base.gameObject.GetComponent<level6>();
-                l6.InitLevelData(this);
+                levScript6.InitLevelData(this);
                 break;
             case 7:
-                level7 l7 = base.gameObject.GetComponent<level7>();
-                l7.InitLevelData(this);
+                levScript7.InitLevelData(this);
                 break;
             case 8:
-                level8 l8 = base.gameObject.GetComponent<level8>();
-                l8.InitLevelData(this);
+                levScript8.InitLevelData(this);
                 break;
             case 9:
-                level9 l9 = base.gameObject.GetComponent<level9>();
-                l9.InitLevelData(this);
+                levScript9.InitLevelData(this);
                 break;
             case 10:
-                level10 l10 = base.gameObject.GetComponent<level10>();
-                l10.InitLevelData(this);
+                levScript10.InitLevelData(this);
                 break;
 
         }

@@ -46,7 +46,6 @@ public class MoveCamera : MonoBehaviour {
 		if (Input.GetMouseButton(0)){
 
 			Vector3 cameraPos  = Input.mousePosition;
-			cameraPos = new Vector3(cameraPos.x, cameraPos.y, cameraPos.z);
 			// On the first held step of a press only the position is recorded, so no jump is
 			// computed from where the last press ended.
 			if (firstTap){

@@ -79,10 +79,6 @@ public class Weapon : MonoBehaviour
 	
 	private	float			  MaxEnergyParticle		= 0f;
 	
-	public Weapon()
-	{
-	}
-	
 	void Awake()
 	{
 		myTransform = transform;
