@@ -49,14 +49,14 @@ public class DrawCursorPath : MonoBehaviour {
 		float angle = gEngine.GetAngel(MovedVector.x, MovedVector.y);
 		// The arrow sits on an ellipse inset 2.5 units from the view edges, in the direction of
 		// the path start.
-		Vector3 EndVerctot = TargetPosition - Camera.main.transform.position;
-		EndVerctot.Normalize();
+		Vector3 EndVector = TargetPosition - Camera.main.transform.position;
+		EndVector.Normalize();
 		float cameraSize = Camera.main.orthographicSize;
 		float cameraWidth = cameraSize * Camera.main.aspect;
 		float scaleX = cameraWidth - 2.5f;
 		float scaleY = cameraSize - 2.5f;
-		EndVerctot = new Vector3(  EndVerctot.x * scaleX, EndVerctot.y * scaleY, EndVerctot.z);
-		Vector3 EndPosition = Camera.main.transform.position + EndVerctot;
+		EndVector = new Vector3(  EndVector.x * scaleX, EndVector.y * scaleY, EndVector.z);
+		Vector3 EndPosition = Camera.main.transform.position + EndVector;
 		
 		this.transform.position = new Vector3(EndPosition.x,EndPosition.y,-9f);
 		// The arrow angle is taken from the camera-to-start vector in scaled points.

@@ -169,7 +169,7 @@ public class Explosion : MonoBehaviour {
             switch(towerType) {
             case TOWER_ROCKET_LAUNCHER:
                 // Int Range excludes its top value, so this gives 10..14, that is size 1.0 to 1.4.
-                int randParticleSize = UnityEngine.Random.Range(UNIT_TYPE_10, UNIT_TYPE_AIR_5);
+                int randParticleSize = UnityEngine.Random.Range(10, 15);
 
                 particleSize =  randParticleSize/10f;
                 createParticleExplosion(enginePosition, 0.4f, TYPE_EXPLOSION_MISSILE, particleSize);

@@ -59,7 +59,7 @@ public class LevelScene : MonoBehaviour {
 		myTransform = this.transform;
 		
 		speedTouche = 0.065f;
-		speedMouse  = DifficultyMedium;
+		speedMouse  = 0.8f;
 
 		GameObject dmgo = GameObject.FindGameObjectWithTag("DataManager");
 		if(dmgo == null) {

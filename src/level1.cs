@@ -117,7 +117,7 @@ private const int mountNumberPrefab = 2;
      
 
 	//Настройка системы волн
-    arrayWaves = new LevelData.THE_WAVES[2];
+    arrayWaves = new LevelData.THE_WAVES[CountPathLevel];
 	
     // Both wave groups share the same count and interval coefficients and start with 6 enemies at
     // interval 30.
@@ -168,7 +168,7 @@ private const int mountNumberPrefab = 2;
 
 	
 	//Выбор пути
-    THE_WAVES_PATH =  new int[countWaves,2];
+    THE_WAVES_PATH =  new int[countWaves,CountPathLevel];
     THE_WAVES_PATH[0,0] = 0;
     THE_WAVES_PATH[1,0] = 0;
     THE_WAVES_PATH[2,0] = 0;

@@ -76,10 +76,10 @@ public class level4 : MonoBehaviour
         //////////////////////////////////////
         IsTowers = new int[6] { 3, 3, 3, 3, 3, -1 };
 
-        // There is one wave set per difficulty (mountNumberPrefab, 3). Fields are set on each
+        // There is one wave set per route (CountPathLevel, 3). Fields are set on each
         // element in place with no new, so each element must already exist as a value when the
         // array is created.
-        arrayWaves = new LevelData.THE_WAVES[mountNumberPrefab];
+        arrayWaves = new LevelData.THE_WAVES[CountPathLevel];
         arrayWaves[0].DIFFICULTY_COUNT_COEFFICIENT = 1.3f;
         arrayWaves[0].DIFFICULTY_COUNT_COEFFICIENT_POW = 2.0f;
         arrayWaves[0].DIFFICULTY_INTERVAL_COEFFICIENT_POW = 2.00f;
@@ -154,7 +154,7 @@ public class level4 : MonoBehaviour
         // The array is declared with countWaves rows, so the initializer must have exactly 30 rows
         // or it will not compile. There is one column for each of the three paths
         // (CountPathLevel).
-        THE_WAVES_PATH = new int[countWaves, 3]
+        THE_WAVES_PATH = new int[countWaves, CountPathLevel]
         {
             { 0, 1, 0 },
             { 0, 0, 1 },
