@@ -1,4 +1,4 @@
-// Job 19: the other components, each in the scene where the example puts it.
+// The other components, each in the scene where the example puts it.
 using System.Linq;
 using UnityEngine;
 using Xunit;

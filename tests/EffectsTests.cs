@@ -1,4 +1,4 @@
-// Job 18: the effects pack's demo scene, then the effect rules it rests on.
+// The effects pack's demo scene, then the effect rules it rests on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 13 to 17: the level data, the game scene's engine, its camera, route arrows and HUD.
+// The level data, the game scene's engine, its camera, route arrows and HUD.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 6 to 12: the saved data, the level select screen and the loading screen.
+// The saved data, the level select screen and the loading screen.
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -1,4 +1,4 @@
-// Jobs 1 to 5: the splash screen and the main menu.
+// The splash screen and the main menu.
 using UnityEngine;
 using Xunit;
 
